@@ -17,6 +17,7 @@ public class CountdownTimer : MonoBehaviour
 	public void startTimer()
 	{
 		started = true;
+		done = false;
 	}
 	public void resetTimer()
 	{
@@ -57,6 +58,7 @@ public class CountdownTimer : MonoBehaviour
 				// full start value, e.g. "20.0 seconds.", and the next frame is blank.
 				resetTimer();
 				started = false;
+				done = true;
 			}
 			guiText.text = count.ToString("F1") + " seconds.";
 		}
