@@ -42,6 +42,16 @@ public class MusicTests {
 		return string.Join(",", Enumerable.Range(0, 3).Where(l => !music.loops[l].audio[0].mute && !music.loops[l].audio[1].mute));
 	}
 
+	// Runs to just before and just after the given time, checking the state and the unmuted tracks at both.
+	void AssertChangeAt(double time, States before, string tracksBefore, States after, string tracksAfter) {
+		RunUntil(time - 0.02);
+		Assert.Equal(before, music.GetCurrentState());
+		Assert.Equal(tracksBefore, Unmuted());
+		RunUntil(time + 0.02);
+		Assert.Equal(after, music.GetCurrentState());
+		Assert.Equal(tracksAfter, Unmuted());
+	}
+
 	// Asks for Abstract1 and runs one frame; its first segment then starts Lead seconds later.
 	double StartAbstract1() {
 		music.SetNewState(States.Abstract1);
@@ -60,25 +70,15 @@ public class MusicTests {
 	[Fact]
 	public void SegmentsAdvanceAtEachSegmentEndAndTheLastRepeats() {
 		double start = StartAbstract1();
-		RunUntil(start + 8 * Beat - 0.02);
-		Assert.Equal("1", Unmuted());
-		RunUntil(start + 8 * Beat + 0.02);
-		Assert.Equal("1,2", Unmuted());
-		RunUntil(start + 40 * Beat);
-		Assert.Equal(States.Abstract1, music.GetCurrentState());
-		Assert.Equal("1,2", Unmuted());
+		AssertChangeAt(start + 8 * Beat, States.Abstract1, "1", States.Abstract1, "1,2");
+		AssertChangeAt(start + 16 * Beat, States.Abstract1, "1,2", States.Abstract1, "1,2");
 	}
 
 	[Fact]
 	public void NewStateWaitsForTheEndOfTheLastSegment() {
 		double start = StartAbstract1();
 		music.SetNewState(States.None);
-		RunUntil(start + 16 * Beat - 0.02);
-		Assert.Equal(States.Abstract1, music.GetCurrentState());
-		Assert.Equal("1,2", Unmuted());
-		RunUntil(start + 16 * Beat + 0.02);
-		Assert.Equal(States.None, music.GetCurrentState());
-		Assert.Equal("", Unmuted());
+		AssertChangeAt(start + 16 * Beat, States.Abstract1, "1,2", States.None, "");
 	}
 
 	[Fact]
@@ -91,12 +91,7 @@ public class MusicTests {
 			Assert.False(loop.audio[loop.flip].isPlaying);
 			Assert.Equal(t0 + loop.length_beats * Beat, loop.nextTime, 9);
 		}
-		RunUntil(t0 + 4 * Beat - 0.02);
-		Assert.Equal(States.Transition, music.GetCurrentState());
-		Assert.Equal("0", Unmuted());
-		RunUntil(t0 + 4 * Beat + 0.02);
-		Assert.Equal(States.Abstract1, music.GetCurrentState());
-		Assert.Equal("1", Unmuted());
+		AssertChangeAt(t0 + 4 * Beat, States.Transition, "0", States.Abstract1, "1");
 	}
 
 	[Fact]
@@ -104,10 +99,7 @@ public class MusicTests {
 		double start = StartAbstract1();
 		RunUntil(start + 9 * Beat);
 		music.Stop();
-		RunUntil(start + 16 * Beat - 0.02);
-		Assert.Equal(States.Abstract1, music.GetCurrentState());
-		RunUntil(start + 16 * Beat + 0.02);
-		Assert.Equal(States.None, music.GetCurrentState());
+		AssertChangeAt(start + 16 * Beat, States.Abstract1, "1,2", States.None, "");
 
 		StartAbstract1();
 		Assert.Equal(States.Abstract1, music.GetCurrentState());
