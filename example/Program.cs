@@ -58,14 +58,14 @@ class Program {
 				Console.WriteLine("{0:F2} s: stop at the segment end", AudioSettings.dspTime);
 			}
 			if (frame == 60 * 2 || frame == 60 * 5) {
-				string change = frame == 60 * 2 ? "enter" : "exit";
+				bool enter = frame == 60 * 2;
 				foreach (Collider collider in colliders) {
-					if (frame == 60 * 2) {
+					if (enter) {
 						trigger.OnTriggerEnter(collider);
 					} else {
 						trigger.OnTriggerExit(collider);
 					}
-					Console.WriteLine("{0:F2} s: after {1}, {2}'s animation plays: {3}", AudioSettings.dspTime, change, collider.name, collider.animation.isPlaying);
+					Console.WriteLine("{0:F2} s: after {1}, {2}'s animation plays: {3}", AudioSettings.dspTime, enter ? "enter" : "exit", collider.name, collider.animation.isPlaying);
 				}
 			}
 			foreach (MonoBehaviour script in scripts) {
