@@ -63,6 +63,15 @@ public class GameplayTests {
 		Assert.Equal("", text.text);
 		timer.startTimer();
 		Assert.False(timer.isDone());
+
+		var set = new GameObject("Set in the inspector");
+		text = set.AddComponent<GUIText>();
+		timer = set.AddComponent<CountdownTimer>();
+		timer.startCount = 4;
+		timer.Awake();
+		timer.Start();
+		timer.Update();
+		Assert.Equal("3.5 seconds.", text.text);
 	}
 
 	[Fact]

@@ -42,6 +42,7 @@ public class CountdownTimer : MonoBehaviour
 	}
 	public void Awake()
 	{
+		count = startCount;
 	}
 	public void Start()
 	{
