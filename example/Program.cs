@@ -21,7 +21,7 @@ class Program {
 
 	static void Main(string[] args) {
 		var music = new GameObject("Music").AddComponent<NewBehaviourScript>();
-		music.music_data = new TextAsset { text = File.ReadAllText(args.Length > 0 ? args[0] : "001_part/data/music_data.json") };
+		music.music_data = new TextAsset { text = File.ReadAllText(args.Length > 0 ? args[0] : "data/music_data.json") };
 		music.loops = new CustomAudioLoop[tracks];
 		for (int l = 0; l < tracks; l++) {
 			music.loops[l] = new CustomAudioLoop { clip = new AudioClip(), length_beats = 8 };
