@@ -2,21 +2,21 @@ using UnityEngine;
 [System.Serializable]
 public class CheckIfInRadiusAndChangeAnimation : MonoBehaviour
 {
-	public void OnTriggerEnter(Collider Bam)
+	public void OnTriggerEnter(Collider other)
 	{
-		Debug.Log(Bam.name);
+		Debug.Log(other.name);
 		// Every entering collider is logged, but only Enemy-tagged ones get their animation
 		// played.
-		if (Bam.gameObject.tag == "Enemy")
+		if (other.gameObject.tag == "Enemy")
 		{
-			Bam.animation.Play();
+			other.animation.Play();
 		}
 	}
-	public void OnTriggerExit(Collider Bam)
+	public void OnTriggerExit(Collider other)
 	{
-		if (Bam.gameObject.tag == "Enemy")
+		if (other.gameObject.tag == "Enemy")
 		{
-			Bam.animation.Stop();
+			other.animation.Stop();
 		}
 	}
 	public void Start()
