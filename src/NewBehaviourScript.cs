@@ -50,8 +50,7 @@ public class NewBehaviourScript : MonoBehaviour {
 				var segment = (Hashtable)segments[i];
 				// MiniJSON yields numbers as double, so they are unboxed as double before the int
 				// cast.
-				double l = (double)segment["Length"];
-				int length = (int)l;
+				int length = (int)(double)segment["Length"];
 
 				var muteTracks = (ArrayList)segment["muteTracks"];
 				var unmuteTracks = (ArrayList)segment["unmuteTracks"];
@@ -59,15 +58,11 @@ public class NewBehaviourScript : MonoBehaviour {
 				States[] unmutes = new States[unmuteTracks.Count];
 
 				for (int k = 0; k < muteTracks.Count; k++) {
-					double bb = (double)muteTracks[k];
-					int b = (int)bb;
-					mutes[k] = (States)b;
+					mutes[k] = (States)(int)(double)muteTracks[k];
 				}
 
 				for (int k = 0; k < unmuteTracks.Count; k++) {
-					double bb = (double)unmuteTracks[k];
-					int b = (int)bb;
-					unmutes[k] = (States)b;
+					unmutes[k] = (States)(int)(double)unmuteTracks[k];
 				}
 
 				StateSegment seg = new StateSegment ();
@@ -110,7 +105,7 @@ public class NewBehaviourScript : MonoBehaviour {
 
 		canSwitchState = true;
 
-		for (int j = 0; j < (int)loops.Length; j++) {
+		for (int j = 0; j < loops.Length; j++) {
 			loops [j].Mute ();
 		}
 
